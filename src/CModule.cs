@@ -63,9 +63,9 @@ public class CModule : MonoBehaviour {
                     if (_isWarning)
                     {
                         _warning = SingletonMonoBehaviour<ObjectPool>.Instance.GetObject(POOL_NAME.WARNING).SetTarget(_obj);
-                        // The warning goes into _objList, not _warningObj, so it is released with
-                        // the module's other objects on the next Init.
-                        _objList.Add(_warning);
+                        // The warning goes into _warningObj, so it is released on the next Init
+                        // and by ClearWarningObjs at game over.
+                        _warningObj.Add(_warning);
                     }
                     break;
                 case ITEM_KIND.CLOUD:
@@ -97,7 +97,7 @@ public class CModule : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only _warningObj is touched here; warnings held in _objList stay active.
+    /// Switches off every bird warning of this module.
     /// </summary>
     public void ClearWarningObjs()
     {

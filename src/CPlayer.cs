@@ -196,7 +196,7 @@ public class CPlayer : MonoBehaviour {
     }
 
     void Awake() {
-        _gameobject = gameObject;
+        _gameobject = this.gameObject;
         _transform = transform;
         _audioSource = _transform.GetComponent<AudioSource>();
         _wallCheck = LEFTRIGHT.NONE;

@@ -56,8 +56,8 @@ public class CameraMove : MonoBehaviour {
         float size = _camera.orthographicSize;
         while (fs < 1f)
         {
-            _camera.orthographicSize = Mathf.Lerp(size, 10f, fs);
             fs += Time.deltaTime * 3f;
+            _camera.orthographicSize = Mathf.Lerp(size, 10f, fs);
             yield return null;
         }
     }
