@@ -29,8 +29,14 @@ public class CObject : MonoBehaviour {
         gameObject.SetActive(true);
     }
 
+    /// <summary>
+    /// Eaten and switched off, but still held by its module until the module lets it go.
+    /// </summary>
+    public bool _isEat { get; private set; }
+
     public void ObjectOff()
     {
+        _isEat = false;
         gameObject.SetActive(false);
     }
 
@@ -97,12 +103,14 @@ public class CObject : MonoBehaviour {
     }
 
     /// <summary>
-    /// Marks the layout's item as eaten, so the band is placed without it again.
+    /// Marks the layout's item as eaten, so the band is placed without it again. The object goes
+    /// back to the pool only when its module lets it go, so no other module takes it meanwhile.
     /// </summary>
     public CObject Eat()
     {
         SingletonMonoBehaviour<ModuleManager>.Instance.Eat(_verticalIndex, _id);
-        ObjectOff();
+        _isEat = true;
+        gameObject.SetActive(false);
         return this;
     }
 }

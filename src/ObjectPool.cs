@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Hands out an inactive object of a kind, building one when none is free. Module objects get
-/// the tag that CPlayer.OnTriggerEnter2D switches on and a trigger circle; warnings go under the
-/// UI's warning panel.
+/// Hands out an inactive object of a kind that no module still holds, building one when none is
+/// free. Module objects get the tag that CPlayer.OnTriggerEnter2D switches on and a trigger
+/// circle; warnings go under the UI's warning panel.
 /// </summary>
 public class ObjectPool : SingletonMonoBehaviour<ObjectPool>
 {
@@ -21,7 +21,7 @@ public class ObjectPool : SingletonMonoBehaviour<ObjectPool>
 
         foreach (CObject obj in list)
         {
-            if (!obj.gameObject.activeSelf)
+            if (!obj.gameObject.activeSelf && !obj._isEat)
             {
                 return obj;
             }
