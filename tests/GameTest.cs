@@ -69,6 +69,14 @@ public abstract class GameTest
         Assert.True(WaitFor(() => GAME_STATUS.PLAY != Stage._gameStatus));
     }
 
+    /// <summary>With no ad ready a missed landing ends the run; then the result popup has counted up.</summary>
+    protected static void PlayToResult()
+    {
+        SingletonMonoBehaviour<AdsManager>.Instance._isReady = false;
+        MissLanding();
+        Scene.Wait(4f);
+    }
+
     protected static T[] Active<T>() where T : Component
     {
         return UnityEngine.Object.FindObjectsOfType<T>();

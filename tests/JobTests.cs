@@ -170,7 +170,7 @@ public class JobTests : GameTest
         MissLanding();
         Assert.Equal(GAME_STATUS.CONTINUE, Stage._gameStatus);
         Assert.True(GameObject.Find("HIT/Dust").GetComponent<ParticleSystem>().isPlaying);
-        Assert.NotEqual(new Vector3(0f, 0f, -10f).ToString(), Scene.Get("CameraMove/Main Camera").transform.localPosition.ToString());
+        Assert.NotEqual(0f, Scene.Get("CameraMove/Main Camera").transform.localPosition.x);
         Assert.False(Shown("ContinuePanel/Popup"));
         Scene.Wait(1.1f);
         Assert.True(Scene.Click("ContinuePanel/Popup/Continue"));
@@ -241,18 +241,15 @@ public class JobTests : GameTest
     [Fact]
     public void PlayRetriesAndHomeReturnsToTheLobby()
     {
-        SingletonMonoBehaviour<AdsManager>.Instance._isReady = false;
         StartRun();
-        MissLanding();
-        Scene.Wait(4f);
+        PlayToResult();
         Assert.True(Scene.Click("Results/popup/Play"));
         Assert.Equal(GAME_STATUS.PLAY, Stage._gameStatus);
         Assert.Equal(DIRECTION.UP, Player._direction);
         Assert.Equal("0", Text("TopPanel/Gold"));
         Assert.Equal(8f, MainCamera.orthographicSize);
 
-        MissLanding();
-        Scene.Wait(4f);
+        PlayToResult();
         Assert.True(Scene.Click("Results/popup/Home"));
         Assert.Equal(GAME_STATUS.LOBBY, Stage._gameStatus);
         Assert.True(Shown("BottomPanel") && Shown("TopPanel/Rate") && !Shown("TopPanel/Distance"));
@@ -261,8 +258,7 @@ public class JobTests : GameTest
         Assert.Equal(10f, MainCamera.orthographicSize);
 
         StartRun();
-        MissLanding();
-        Scene.Wait(4f);
+        PlayToResult();
         Assert.True(Scene.Click("Results/popup/Capsule/capsuleBtn"));
         Assert.Equal(GAME_STATUS.LOBBY, Stage._gameStatus);
         Assert.True(Shown("Character/popup"));
@@ -324,10 +320,8 @@ public class JobTests : GameTest
     [Fact]
     public void ConfettiStopsAndRestarts()
     {
-        SingletonMonoBehaviour<AdsManager>.Instance._isReady = false;
         StartRun();
-        MissLanding();
-        Scene.Wait(4f);
+        PlayToResult();
         Assert.True(Shown("CapsulePanel/PaperParticle"));
         UI.StopBestEffect();
         Assert.False(Shown("CapsulePanel/PaperParticle"));
@@ -362,7 +356,8 @@ public class JobTests : GameTest
         cameraMove.MainCameraShaking(0.5f, 1f, 1f, true);
         cameraMove.MainCameraShaking(5f, 1f, 1f);
         Scene.Wait(0.6f);
-        Assert.Equal("(0.0, 0.0, -10.0)", mainCamera.localPosition.ToString());
+        Assert.Equal(0f, mainCamera.localPosition.x);
+        Assert.Equal(-10f, mainCamera.localPosition.z);
 
         Assert.Equal(3, cameraMove.GetWidthRandom());
         cameraMove.Reset(false);

@@ -94,10 +94,8 @@ public class RuleTests : GameTest
         Game._playData.SetBestDistance(1000);
         Game.SavePlayInfo(null);
         Reload();
-        SingletonMonoBehaviour<AdsManager>.Instance._isReady = false;
         StartRun();
-        MissLanding();
-        Scene.Wait(4f);
+        PlayToResult();
         Assert.Equal(1000, Game._playData._bestDistance);
         Assert.Equal("1,000m", Text("Results/popup/Best/Value"));
         Assert.False(Scene.Get<UISprite>("UI Root/Results/popup/Best/New").enabled);
@@ -108,16 +106,13 @@ public class RuleTests : GameTest
     [Fact]
     public void TheReviewOpensAfterFiveRuns()
     {
-        SingletonMonoBehaviour<AdsManager>.Instance._isReady = false;
         Game._reviewCount = 3;
         StartRun();
-        MissLanding();
-        Scene.Wait(4f);
+        PlayToResult();
         Assert.False(Shown("Review/popup"));
 
         Scene.Click("Results/popup/Play");
-        MissLanding();
-        Scene.Wait(4f);
+        PlayToResult();
         Assert.True(Shown("Review/popup"));
         Assert.Equal(0, Game._reviewCount);
     }

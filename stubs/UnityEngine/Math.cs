@@ -39,8 +39,6 @@ namespace UnityEngine
             float distance = d.magnitude;
             return distance <= maxDistanceDelta ? target : current + d * (maxDistanceDelta / distance);
         }
-
-        public override string ToString() { return string.Format("({0:0.0}, {1:0.0}, {2:0.0})", x, y, z); }
     }
 
     /// <summary>Kept as Euler angles: nothing in the game reads a rotation back.</summary>
