@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// A pooled object: switched off it is free in the ObjectPool again. Module objects know their
+/// A pooled object: ObjectOff puts it back in the ObjectPool. Module objects know their
 /// band and id so Eat can mark their ITEM_INFO; a warning follows its target's x; an effect plays
 /// and switches itself off after a second.
 /// </summary>
