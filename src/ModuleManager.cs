@@ -64,19 +64,28 @@ public class ModuleManager : SingletonMonoBehaviour<ModuleManager>
         {
             AddItem(item, index, ITEM_KIND.COIN, coinX, coinY + i * 2f);
         }
-        AddItem(item, index, ITEM_KIND.HUDLE, Random.Range(-width, width + 1), Random.Range(0f, _moduleHeight));
-        AddItem(item, index, (Random.Range(0, 2) == 0) ? ITEM_KIND.CLOUD : ITEM_KIND.CLOUD2, Random.Range(-width, width + 1), Random.Range(0f, _moduleHeight));
+        AddItem(item, index, ITEM_KIND.HUDLE, width);
+        AddItem(item, index, (Random.Range(0, 2) == 0) ? ITEM_KIND.CLOUD : ITEM_KIND.CLOUD2, width);
 
         switch (Random.Range(0, 8))
         {
             case 0:
-                AddItem(item, index, ITEM_KIND.MAGNETIC, Random.Range(-width, width + 1), Random.Range(0f, _moduleHeight));
+                AddItem(item, index, ITEM_KIND.MAGNETIC, width);
                 break;
             case 1:
-                AddItem(item, index, ITEM_KIND.SHIELD, Random.Range(-width, width + 1), Random.Range(0f, _moduleHeight));
+                AddItem(item, index, ITEM_KIND.SHIELD, width);
                 break;
         }
         return item;
+    }
+
+    /// <summary>
+    /// Anywhere in the band, at a random x within ±width.
+    /// </summary>
+    private void AddItem(MOUDLE_ITEM item, int index, ITEM_KIND kind, int width)
+    {
+        float x = Random.Range(-width, width + 1);
+        AddItem(item, index, kind, x, Random.Range(0f, _moduleHeight));
     }
 
     private void AddItem(MOUDLE_ITEM item, int index, ITEM_KIND kind, float x, float y)
