@@ -155,6 +155,10 @@ public class CPlayer : MonoBehaviour {
                 _trampoline.localScale = new Vector3(_property._effectValue, _property._effectValue, 1f);
                 break;
         }
+
+        // The edges move with the trampoline's scale, so the landing limits are read again.
+        _leftLimit = _trampoline.FindChild("Left").position.x;
+        _rightLimit = _trampoline.FindChild("Right").position.x;
     }
 
     public void SetMainCamera(Camera cam)
@@ -217,8 +221,7 @@ public class CPlayer : MonoBehaviour {
 
         _trail = _transform.GetComponent<TrailRenderer>();
 
-        // The trampoline edges are read once here, so later scale changes from Init do not move
-        // _leftLimit or _rightLimit.
+        // The trampoline edges at unit scale; Init reads them again after it scales the trampoline.
         _trampoline = GameObject.Find("Trampoline").transform;
         _leftLimit = _trampoline.FindChild("Left").position.x;
         _rightLimit = _trampoline.FindChild("Right").position.x;

@@ -161,6 +161,14 @@ public class JobTests : GameTest
         Scene.Get("Player").transform.position = coin._transform.position + new Vector3(3.5f, 0f, 0f);
         Scene.Wait(0.2f);
         Assert.False(coin.gameObject.activeSelf);
+
+        Reload();
+        Player.Init(new PLAYER_PROPERTY { _effectKind = EFFECT_KIND.TRAMPOLINE_SIZE, _effectValue = 1.5f });
+        StartRun();
+        Assert.True(WaitFor(() => DIRECTION.DOWN == Player._direction && Player._transform.position.y < 3f));
+        Fly(new Vector3(2.5f, Player._transform.position.y, 0f));
+        Assert.True(WaitFor(() => DIRECTION.UP == Player._direction, 2f));
+        Assert.Equal(GAME_STATUS.PLAY, Stage._gameStatus);
     }
 
     [Fact]

@@ -198,7 +198,7 @@ namespace UnityEngine
     }
 
     /// <summary>Position, scale and rotation under a parent. World position is the parent's plus the
-    /// local one: parent scale and rotation are not applied.</summary>
+    /// local one scaled by the parent's scale: parent rotation is not applied.</summary>
     public class Transform : Component
     {
         internal readonly List<Transform> _children = new List<Transform>();
@@ -210,8 +210,22 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return null == _parent ? localPosition : _parent.position + localPosition; }
-            set { localPosition = null == _parent ? value : value - _parent.position; }
+            get { return null == _parent ? localPosition : _parent.position + Vector3.Scale(_parent.lossyScale, localPosition); }
+            set
+            {
+                if (null == _parent)
+                {
+                    localPosition = value;
+                    return;
+                }
+                Vector3 local = value - _parent.position, scale = _parent.lossyScale;
+                localPosition = new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
+            }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return null == _parent ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
         }
 
         /// <summary>Keeps the world position, as the engine does.</summary>
