@@ -497,10 +497,10 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
         {
             fs += Time.deltaTime * 2f;
             _sb.Length = 0;
-            _sb.AppendFormat("{0:#,##0}", Mathf.Lerp(0f, (float)coin, fs));
+            _sb.AppendFormat("{0:#,##0}", Mathf.Lerp(0f, coin, fs));
             _coinCount.text = _sb.ToString();
             _sb.Length = 0;
-            _sb.AppendFormat("{0:#,##0}", Mathf.Lerp((float)myCoin, (float)endCoin, fs));
+            _sb.AppendFormat("{0:#,##0}", Mathf.Lerp(myCoin, endCoin, fs));
             _myCoinLabel.text = _sb.ToString();
             yield return null;
         }
@@ -557,7 +557,6 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
                 _myCoinLabel.text = _sb.ToString();
             }
             SingletonMonoBehaviour<StageManager>.Instance._isAdShow = false;
-            return;
         });
     }
 
@@ -695,7 +694,6 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
             {
                 ClickContinueEnd(string.Empty);
             }
-            return;
         });
     }
 
@@ -786,9 +784,8 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
 
     private void ClickBgm(string param)
     {
-        bool value = true;
         // XOR with true flips the setting.
-        SingletonMonoBehaviour<GameManager>.Instance.isBgm ^= value;
+        SingletonMonoBehaviour<GameManager>.Instance.isBgm ^= true;
         SingletonMonoBehaviour<SoundManager>.Instance.SwitchBgm(SingletonMonoBehaviour<GameManager>.Instance.isBgm);
 
         CheckSound();
@@ -796,8 +793,7 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
 
     private void ClickEffect(string param)
     {
-        bool value = true;
-        SingletonMonoBehaviour<GameManager>.Instance.isEffect ^= value;
+        SingletonMonoBehaviour<GameManager>.Instance.isEffect ^= true;
         SingletonMonoBehaviour<SoundManager>.Instance.SwitchEffect(SingletonMonoBehaviour<GameManager>.Instance.isEffect);
 
         CheckSound();
