@@ -200,7 +200,7 @@ public class CPlayer : MonoBehaviour {
     }
 
     void Awake() {
-        _gameobject = this.gameObject;
+        _gameobject = gameObject;
         _transform = transform;
         _audioSource = _transform.GetComponent<AudioSource>();
         _wallCheck = LEFTRIGHT.NONE;
@@ -214,10 +214,10 @@ public class CPlayer : MonoBehaviour {
         _prePos = _transform.position;
 
         _magnetic = _transform.FindChild("Magnetic").GetComponent<Magnetic>();
-        GameObject gameObject = new GameObject("Shield");
-        gameObject.transform.parent = _transform;
-        gameObject.transform.localPosition = Vector3.zero;
-        _shield = gameObject.AddComponent<Shield>();
+        GameObject shieldObj = new GameObject("Shield");
+        shieldObj.transform.parent = _transform;
+        shieldObj.transform.localPosition = Vector3.zero;
+        _shield = shieldObj.AddComponent<Shield>();
 
         _trail = _transform.GetComponent<TrailRenderer>();
 
@@ -415,8 +415,7 @@ public class CPlayer : MonoBehaviour {
 
         Move(CheckViewPort());
 
-        Vector3 pos = _transform.position;
-        _deltaPos.y = pos.y - _prePos.y;
+        _deltaPos.y = _transform.position.y - _prePos.y;
         // Only climbing above 40 counts toward module spawning, matching the module spacing.
         if (_transform.position.y >= _moduleMovePos)
         {
@@ -435,15 +434,15 @@ public class CPlayer : MonoBehaviour {
     {
         float x = _transform.position.x;
 
-        float width = 0.18f;
-        float height = 0.27f * 2f;
+        float perfectWidth = 0.18f;
+        float excellentWidth = 0.27f * 2f;
 
-        if (x > -(width * 0.1f) && x < width)
+        if (x > -(perfectWidth * 0.1f) && x < perfectWidth)
         {
             return 0;
         }
 
-        if (x > -height && x < height)
+        if (x > -excellentWidth && x < excellentWidth)
         {
             return 1;
         }
@@ -485,7 +484,7 @@ public class CPlayer : MonoBehaviour {
 
         _isFeather = isFeather;
         SingletonMonoBehaviour<ObjectPool>.Instance.GetObject(POOL_NAME.HIT).SetPosition(_transform.position, _isFeather);
-        SingletonMonoBehaviour<StageManager>.Instance._cameraMove.MainCameraShaking(_baseAddStopSpeed, 0.5f, 1f, true);
+        SingletonMonoBehaviour<StageManager>.Instance._cameraMove.MainCameraShaking(0.4f, 0.5f, 1f, true);
 
         SingletonMonoBehaviour<SoundManager>.Instance.PlayOneshot(AUDIOMIXERGROUP.EFFECT_MASTER, _audioSource, AUDIOCLIP.DEATH);
 
