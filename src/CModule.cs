@@ -25,7 +25,7 @@ public class CModule : MonoBehaviour {
     /// Releases everything from the previous Init before spawning, so a reused module never keeps
     /// stale objects. Items whose _isEat is set are skipped, so collected coins stay gone.
     /// </summary>
-    public void Init(Vector3 localPosition, MOUDLE_ITEM item, bool _isWarning)
+    public void Init(Vector3 position, MOUDLE_ITEM item, bool isWarning)
     {
         for (int i = 0; i < _objList.Count; i++)
         {
@@ -39,7 +39,7 @@ public class CModule : MonoBehaviour {
         _objList.Clear();
         _warningObj.Clear();
 
-        _transform.position = localPosition;
+        _transform.position = position;
 
         foreach (ITEM_INFO info in item._info.Values)
         {
@@ -60,7 +60,7 @@ public class CModule : MonoBehaviour {
                     _obj = SingletonMonoBehaviour<ObjectPool>.Instance.GetObject(POOL_NAME.BIRD);
                     // The warning is fetched before the bird is positioned and only switched on
                     // after SetLocalPosition, so it targets the bird's final spot.
-                    if (_isWarning)
+                    if (isWarning)
                     {
                         _warning = SingletonMonoBehaviour<ObjectPool>.Instance.GetObject(POOL_NAME.WARNING).SetTarget(_obj);
                         // The warning goes into _warningObj, so it is released on the next Init

@@ -78,8 +78,7 @@ public class CameraMove : MonoBehaviour {
 
     public void MoveCam()
     {
-        GAME_STATUS status = SingletonMonoBehaviour<StageManager>.Instance._gameStatus;
-        switch (status)
+        switch (SingletonMonoBehaviour<StageManager>.Instance._gameStatus)
         {
             case GAME_STATUS.PAUSE:
                 return;
